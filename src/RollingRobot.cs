@@ -106,7 +106,7 @@ namespace MisaZa
 
 			Velocity = new Vector2(MoveDirection * ROLLING_ROBOT_MOVE_SPEED,0.0f);
 			
-			var offsetX = FMath.Sign(Velocity.X);
+			float offsetX = FMath.Sign(Velocity.X);
 			if(offsetX < 0.0f)
 			{
 				offsetX *= (float)CollisionBounds.Min.X;

@@ -1,6 +1,5 @@
 using Sce.PlayStation.Core;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
-using MmveCharacterController;
 
 namespace MisaZa
 {

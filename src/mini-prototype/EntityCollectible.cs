@@ -2,7 +2,7 @@ using System;
 using Sce.PlayStation.Core;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
-using Support;
+using static MisaZa.Support;
 
 namespace MisaZa
 {

@@ -6,8 +6,7 @@ using Sce.PlayStation.Core.Graphics;
 using Sce.PlayStation.Core.Input;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
-using Support;
-using Debug = Support.Debug;
+using static MisaZa.Support;
 
 namespace MisaZa
 {

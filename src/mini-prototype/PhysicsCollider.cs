@@ -2,6 +2,7 @@ using Sce.PlayStation.Core;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 using System.Collections.Generic;
+using static MisaZa.Support;
 
 namespace MisaZa
 {

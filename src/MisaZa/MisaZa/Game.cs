@@ -204,6 +204,7 @@ namespace MisaZa
                 
                 TilemapManager.Instance.LoadTilemap();
                 TilemapManager.Instance.CreateWorld(Instance.World);
+                TilemapManager.Instance.CreateBackground(Background);
                 
                 // Reset particle manager
                 if(!Background.Children.Contains(StarParticleEffects))

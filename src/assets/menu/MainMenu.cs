@@ -1,5 +1,6 @@
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.UI;
+using Label = Sce.PlayStation.HighLevel.UI.Label;
 
 namespace CAUI
 {

@@ -6,6 +6,7 @@ using Sce.PlayStation.Core.Input;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 using Sce.PlayStation.HighLevel.UI;
+using Label = Sce.PlayStation.HighLevel.UI.Label;
 
 namespace CAUI
 {

@@ -1,7 +1,7 @@
 using System;
 using Sce.PlayStation.HighLevel.UI;
 using MisaZa;
-using MisaZa.Support;
+using static MisaZa.Support;
 using Sce.PlayStation.Core;
 using CAUI;
 

@@ -41,6 +41,22 @@ namespace MisaZa
 				}
 			}
 
+			public SpriteTile TiledSpriteFromFile(string filename, int x, int y)
+			{
+				PrecacheTiledSprite(filename, x, y);
+				TextureInfo textureInfo = TextureInfoCache[filename];
+
+				// The quad is one tile in pixels
+				SpriteTile sprite = new SpriteTile(textureInfo);
+				sprite.Quad.S = new Vector2(textureInfo.Texture.Width / (float)textureInfo.NumTiles.X, textureInfo.Texture.Height / (float)textureInfo.NumTiles.Y);
+				return sprite;
+			}
+
+			public SpriteTile SpriteFromFile(string filename)
+			{
+				return TiledSpriteFromFile(filename, 1, 1);
+			}
+
 			//Game used methods
 			public bool DoBoundsOverlap(Bounds2 bounds1, Bounds2 bounds2 )
 			{

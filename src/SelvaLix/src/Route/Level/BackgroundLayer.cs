@@ -130,7 +130,7 @@ namespace MisaZa
                         }
 
                         // Attach flags to tile
-                        Tiled.RotateSprite(splitValsint[nCurrentTile - 1], ref tile.mSprite);
+                        Tiled.RotateSprite(splitValsint[nCurrentTile - 1], ref tile.mSprite.Quad);
 
                         // Bind and store
                         lookup.mSpriteList.AddChild(tile.mSprite);
@@ -199,10 +199,18 @@ namespace MisaZa
         /// Clear the background layer back to empty lists
         public void Clear()
         {
+            foreach (Layer layer in mLayers)
+            {
+                foreach (Layer.ListStorage storage in layer.mListStorage)
+                {
+                    Game.Instance.Background.RemoveChild(storage.mSpriteList, true);
+                }
+            }
+            mLayers.Clear();
         }
 
         /// Create from scratch
-        public void Create(MisaZa.Layer background)
+        public void Create(Sce.PlayStation.HighLevel.GameEngine2D.Layer background)
         {
             foreach (Layer layer in mLayers)
             {

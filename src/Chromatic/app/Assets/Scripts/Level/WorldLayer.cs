@@ -458,7 +458,7 @@ namespace MisaZa
 				return;
 			Color tileColor = Colors.ColorDict [ mCollisionLayer.mColors [ index.X, index.Y ] ];
 			Color playerColor = Game.Instance.Player.PlayerColor;
-			if ( playerColor == Colors.OpposedColor( tileColor ) && playerColor != Color.White ) {
+			if ( playerColor == Colors.OpposedColor( tileColor ) && playerColor != Color.None ) {
 				Game.Instance.Player.DeathColor = playerColor;
 				Game.Instance.Player.Die( point, 5.0f );
 			}

@@ -1,0 +1,10 @@
+<?xml version="1.0" encoding="UTF-8"?>
+<tileset name="RollingRobot" tilewidth="44" tileheight="44" tilecount="2" columns="2">
+ <image source="../Entities/rollingrobot.png" width="88" height="44"/>
+ <tile id="0">
+  <properties>
+   <property name="Frames" value="2"/>
+   <property name="AnimSpeed" value="0.5"/>
+  </properties>
+ </tile>
+</tileset>
