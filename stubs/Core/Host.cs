@@ -21,7 +21,9 @@ namespace Sce.PlayStation.Core
 		public static int FrameNumber;
 
 		static TextReader _script;
-		static readonly Queue<FrameInput> _pending = new Queue<FrameInput>();
+		// Each entry is one frame's input and how many frames it lasts.
+		static readonly Queue<KeyValuePair<FrameInput, int>> _pending = new Queue<KeyValuePair<FrameInput, int>>();
+		static int _frames;
 
 		// Called once a frame (SystemEvents.CheckEvents): takes the next frame's input from the script.
 		public static void NextFrame()
@@ -31,8 +33,15 @@ namespace Sce.PlayStation.Core
 				string path = System.Environment.GetEnvironmentVariable("PSM_INPUT");
 				_script = string.IsNullOrEmpty(path) ? Console.In : new StreamReader(path);
 			}
-			while (_pending.Count == 0)
+			while (_frames == 0)
 			{
+				if (_pending.Count > 0)
+				{
+					var next = _pending.Dequeue();
+					Frame = next.Key;
+					_frames = next.Value;
+					continue;
+				}
 				string line = _script.ReadLine();
 				if (line == null)
 					Quit(0);
@@ -41,7 +50,7 @@ namespace Sce.PlayStation.Core
 				if (words.Length > 0)
 					Run(words, line);
 			}
-			Frame = _pending.Dequeue();
+			_frames--;
 			FrameNumber++;
 		}
 
@@ -96,13 +105,11 @@ namespace Sce.PlayStation.Core
 
 		static void Add(int frames, Action<FrameInput> fill)
 		{
-			for (int i = 0; i < frames; i++)
-			{
-				var frame = new FrameInput();
-				if (fill != null)
-					fill(frame);
-				_pending.Enqueue(frame);
-			}
+			var frame = new FrameInput();
+			if (fill != null)
+				fill(frame);
+			if (frames > 0)
+				_pending.Enqueue(new KeyValuePair<FrameInput, int>(frame, frames));
 		}
 
 		static int Int(string s) { return int.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }

@@ -108,7 +108,7 @@ namespace MisaZa
         {
           break;
         }
-        total += mLevel[i].mBestTime;
+        total += Math.Max(mLevel[i].mBestTime, 0f);
       }
       return total;
     }
