@@ -17,6 +17,7 @@ namespace MisaZa.Tests
 			var pad = new ILXPAD_Vita();
 
 			SystemEvents.CheckEvents();
+			Environment.SetEnvironmentVariable("PSM_INPUT", null);
 			pad.update();
 			Assert.Equal(0.5f, pad.LStick.X);
 			Assert.Equal(-0.25f, pad.LStick.Y);

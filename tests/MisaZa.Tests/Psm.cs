@@ -41,6 +41,7 @@ namespace MisaZa.Tests
 				UseShellExecute = false,
 			};
 			info.Environment["PSM_DOCUMENTS"] = Documents;
+			info.Environment.Remove("PSM_INPUT");
 			_process = Process.Start(info);
 			_process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (_output) _output.AppendLine(e.Data); };
 			_process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (_output) _output.AppendLine(e.Data); };
