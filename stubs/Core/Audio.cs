@@ -3,7 +3,7 @@ using System;
 
 namespace Sce.PlayStation.Core.Audio
 {
-	public enum BgmStatus { Stopped, Playing, Paused }
+	public enum BgmStatus { Stopped, Playing }
 	public enum SoundStatus { Stopped, Playing }
 
 	public class Bgm : IDisposable
@@ -21,7 +21,6 @@ namespace Sce.PlayStation.Core.Audio
 		public BgmStatus Status { get; private set; }
 
 		public void Play() { Status = BgmStatus.Playing; }
-		public void Stop() { Status = BgmStatus.Stopped; }
 		public void Dispose() { Status = BgmStatus.Stopped; }
 	}
 
@@ -41,7 +40,6 @@ namespace Sce.PlayStation.Core.Audio
 		public SoundStatus Status { get; private set; }
 
 		public void Play() { Status = SoundStatus.Playing; }
-		public void Stop() { Status = SoundStatus.Stopped; }
 		public void Dispose() { Status = SoundStatus.Stopped; }
 	}
 }

@@ -10,7 +10,6 @@ namespace Sce.PlayStation.Core.Graphics
 	public enum DrawMode { Triangles, TriangleStrip, TriangleFan }
 	public enum TextureFilterMode { Disabled, Linear }
 	public enum TextureWrapMode { ClampToEdge, Repeat }
-	[Flags] public enum ClearMask { None = 0, Color = 1, Depth = 2, Stencil = 4, All = 7 }
 
 	public struct ImageRect
 	{
@@ -52,7 +51,6 @@ namespace Sce.PlayStation.Core.Graphics
 		public int FindUniform(string name) { return 0; }
 		public void SetUniformValue(int index, ref Matrix4 value) { }
 		public void SetUniformValue(int index, float value) { }
-		public void SetUniformValue(int index, ref Vector4 value) { }
 		public void SetAttributeBinding(int index, string name) { }
 		public void Dispose() { }
 	}
@@ -89,9 +87,7 @@ namespace Sce.PlayStation.Core.Graphics
 			_scissor = _viewport = Screen;
 		}
 
-		public void SetClearColor(float r, float g, float b, float a) { }
 		public void Clear() { }
-		public void Clear(ClearMask mask) { }
 		public void SwapBuffers() { }
 		public void SetShaderProgram(ShaderProgram program) { }
 		public void SetTexture(int index, Texture2D texture) { }

@@ -49,13 +49,6 @@ namespace Sce.PlayStation.Core
 		public override string ToString() { return string.Format("({0:0.##},{1:0.##})", X, Y); }
 	}
 
-	public struct Vector3
-	{
-		public float X, Y, Z;
-
-		public Vector3(float x, float y, float z) { X = x; Y = y; Z = z; }
-	}
-
 	public struct Vector4 : IEquatable<Vector4>
 	{
 		public float X, Y, Z, W;
@@ -78,11 +71,10 @@ namespace Sce.PlayStation.Core
 		public override string ToString() { return string.Format("({0:0.##},{1:0.##},{2:0.##},{3:0.##})", X, Y, Z, W); }
 	}
 
+	// Nothing is drawn: the matrix the game hands to its shaders carries no numbers here.
 	public struct Matrix4
 	{
-		public float M11, M12, M13, M14, M21, M22, M23, M24, M31, M32, M33, M34, M41, M42, M43, M44;
-
-		public static readonly Matrix4 Identity = new Matrix4 { M11 = 1, M22 = 1, M33 = 1, M44 = 1 };
+		public static readonly Matrix4 Identity = new Matrix4();
 	}
 
 	public static class FMath

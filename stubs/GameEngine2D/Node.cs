@@ -198,11 +198,6 @@ namespace Sce.PlayStation.HighLevel.GameEngine2D
 			Texture = texture;
 			NumTiles = numTiles;
 		}
-
-		public Vector2 TileSizeInPixelsf
-		{
-			get { return new Vector2(Texture.Width / (float)NumTiles.X, Texture.Height / (float)NumTiles.Y); }
-		}
 	}
 
 	public class SpriteTile : Node
