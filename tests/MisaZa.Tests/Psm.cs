@@ -85,11 +85,6 @@ namespace MisaZa.Tests
 			return this;
 		}
 
-		public static Psm Run(string script)
-		{
-			return new Psm().Start(script).Finish();
-		}
-
 		// The text screens printed, in order.
 		public string[] Screens
 		{
