@@ -120,8 +120,10 @@ namespace MisaZa.Tests
 				string[] s = game.Screens;
 				Assert.DoesNotContain("_failText", s[0]);
 				Assert.Contains("Label _failText", s[1]);
-				Assert.Contains("sprite rollingrobot.png", s[1]);
-				Assert.True(Game.Player(s[1]).X > 42 * 22, "the player died inside the robots' enclosure");
+				Assert.Contains("robot.png", s[1]);
+				// A robot's kill leaves the player uncoloured; the green strip would leave it red.
+				Assert.Equal("1,1,1,1", Game.Player(s[1]).Color);
+				Assert.True(Game.Player(s[1]).X > 26 * 22, "the player died past the pit, among the robots");
 			}
 		}
 
