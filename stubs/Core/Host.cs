@@ -1,5 +1,5 @@
 // Stand-in for the PSM host: reads the input script (PSM_INPUT, else standard input) frame by frame
-// and prints the text screen. See shared/HOST.md and the README.
+// and prints the text screen. See the README.
 using System;
 using System.Collections.Generic;
 using System.IO;
