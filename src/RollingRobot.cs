@@ -98,7 +98,7 @@ namespace MisaZa
 				}
 				var delta = target - LocalToWorld(Vector2.Zero);
 				
-				MoveDirection = FMath.Sign(delta.X);
+				MoveDirection = (int)FMath.Sign(delta.X);
 			}
 			
 			if(AirborneTime > 0.0f && mAttachedToEntity == null)

@@ -141,7 +141,7 @@ namespace MisaZa
 			if(MoveDelay <= 0.0f)
 			{
 				var d = HoverArea - Position;
-				MoveDirection = FMath.Sign(d.X);
+				MoveDirection = (int)FMath.Sign(d.X);
 				MoveTime = 1.75f + Game.Instance.Random.NextFloat() * 1.25f;
 				MoveDelay = MoveTime;
 			}

@@ -36,6 +36,8 @@ namespace MisaZa
             typed_entries = new List<List<CollisionEntry>>();
             typed_entries.Add(new List<CollisionEntry>());
             typed_entries.Add(new List<CollisionEntry>());
+            typed_entries.Add(new List<CollisionEntry>());
+            typed_entries.Add(new List<CollisionEntry>());
         }
 
         public void Add(CollisionEntityType type, GameEntity owner, Node collider, GetCenterDelegate center, GetRadiusDelegate radius, Bounds2 bounds)

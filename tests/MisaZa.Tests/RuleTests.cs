@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using Sce.PlayStation.Core;
 using Sce.PlayStation.HighLevel.GameEngine2D;
@@ -136,15 +137,42 @@ namespace MisaZa.Tests
 			var player = new Probe(PhysicsCollider.CollisionEntityType.EntityPlayer, 0);
 			var near = new Probe(PhysicsCollider.CollisionEntityType.Enemy, 20);
 			var apart = new Probe(PhysicsCollider.CollisionEntityType.Enemy, 30);
-			foreach (var probe in new[] { player, near, apart })
+			var ledge = new Probe(PhysicsCollider.CollisionEntityType.Platform, 90);
+			foreach (var probe in new[] { player, near, apart, ledge })
 				collider.Add(probe.CollisionDatas[0]);
 			collider.Collide();
 			Assert.Equal(new[] { "from", "to" }, player.Hits.OrderBy(h => h));
 			Assert.Equal(new[] { "from", "to" }, near.Hits.OrderBy(h => h));
 			Assert.Empty(apart.Hits);
+			Assert.Empty(ledge.Hits);
 
 			collider.Collide();
 			Assert.Equal(2, player.Hits.Count);
+		}
+
+		[Fact]
+		public void TesseractThatLeavesTheScreenLeavesItsColourList()
+		{
+			var color = new Vector4(0.25f, 0.5f, 0.75f, 1);
+			var list = new SpriteList(null);
+			MisaZa.Game.ColorTesseractSpriteListDict[color] = list;
+			MisaZa.Game.Instance = (MisaZa.Game)RuntimeHelpers.GetUninitializedObject(typeof(MisaZa.Game));
+			typeof(MisaZa.Game).GetField("m_cameraBounds", BindingFlags.NonPublic | BindingFlags.Instance)
+				.SetValue(MisaZa.Game.Instance, new Bounds2(new Vector2(0, 0), new Vector2(960, 544)));
+			var sprite = new SpriteTile { Name = "Tesseract", Color = color };
+			var render = new Support.RenderOptimisation();
+			try
+			{
+				render.Update(new Node(), sprite, new Bounds2(new Vector2(100, 100), new Vector2(122, 122)));
+				Assert.Same(list, sprite.Parent);
+				render.Update(new Node(), sprite, new Bounds2(new Vector2(1000, 100), new Vector2(1022, 122)));
+				Assert.Empty(list.Children);
+			}
+			finally
+			{
+				MisaZa.Game.Instance = null;
+				MisaZa.Game.ColorTesseractSpriteListDict.Remove(color);
+			}
 		}
 
 		[Fact]

@@ -358,15 +358,20 @@ namespace CAUI
 		public void OnGetScoreboard(IAsyncResult rs)
 		{
 			NetworkRequest request = rs.AsyncState as NetworkRequest;
-			NetworkResponse response = request.EndGetResponse(rs);
-			NetworkStreamReader reader = response.GetStreamReader();
-			string data = reader.ReadToEnd();
+			try {
+				NetworkResponse response = request.EndGetResponse(rs);
+				NetworkStreamReader reader = response.GetStreamReader();
+				string data = reader.ReadToEnd();
 			
-			scoreboardData = JsonHelper.Parse(data);
-			reader.Close();
-			reader.Dispose();
-			response.Dispose();
-			request.Dispose();
+				scoreboardData = JsonHelper.Parse(data);
+				reader.Close();
+				reader.Dispose();
+				response.Dispose();
+				request.Dispose();
+			} catch (Exception) {
+				// No answer, or none that reads: keep the scores already shown.
+				return;
+			}
 
 			// Get Friends Scores
 			request = JsonHelper.CreateRequest(new NetworkGetRequestData() {
@@ -387,15 +392,20 @@ namespace CAUI
 		public void OnGetFriendsScoreboard(IAsyncResult rs)
 		{
 			NetworkRequest request = rs.AsyncState as NetworkRequest;
-			NetworkResponse response = request.EndGetResponse(rs);
-			NetworkStreamReader reader = response.GetStreamReader();
-			string data = reader.ReadToEnd();
+			try {
+				NetworkResponse response = request.EndGetResponse(rs);
+				NetworkStreamReader reader = response.GetStreamReader();
+				string data = reader.ReadToEnd();
 			
-			friendScoreboardData = JsonHelper.Parse(data);
-			reader.Close();
-			reader.Dispose();
-			response.Dispose();
-			request.Dispose();
+				friendScoreboardData = JsonHelper.Parse(data);
+				reader.Close();
+				reader.Dispose();
+				response.Dispose();
+				request.Dispose();
+			} catch (Exception) {
+				// No answer, or none that reads: keep the scores already shown.
+				return;
+			}
 
 			listPanel.UpdateItems();
 			connectionText.Text = "Server status: connected.";
@@ -422,15 +432,20 @@ namespace CAUI
 
 			if (Network.State == NetworkState.Connected) {
 				lock (_scoreUpdateLock) {
-					using (NetworkRequest request = JsonHelper.CreateRequest(new NetworkSetRequestData() {
-						scoreboardToken = scoreboardToken,
-						score = scoreObject.ToString()
-					})) {
-						using (NetworkResponse response = request.GetResponse()) {
-							using (NetworkStreamReader reader = response.GetStreamReader()) {
-								Console.WriteLine(reader.ReadToEnd());
+					try {
+						using (NetworkRequest request = JsonHelper.CreateRequest(new NetworkSetRequestData() {
+							scoreboardToken = scoreboardToken,
+							score = scoreObject.ToString()
+						})) {
+							using (NetworkResponse response = request.GetResponse()) {
+								using (NetworkStreamReader reader = response.GetStreamReader()) {
+									Console.WriteLine(reader.ReadToEnd());
+								}
 							}
 						}
+					} catch (Exception) {
+						// Not sent: the next SetScore of this score sends it again.
+						previousScore = "";
 					}
 				}
 			}

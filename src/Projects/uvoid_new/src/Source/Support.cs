@@ -309,7 +309,10 @@ namespace MisaZa
 				{
 					if (mRendered)
 					{
-						node.RemoveChild(sprite, false);
+						if (sprite.Name == "Tesseract")
+							Game.ColorTesseractSpriteListDict[sprite.Color].RemoveChild(sprite, false);
+						else
+							node.RemoveChild(sprite, false);
 						mRendered = false;
 					}
 				}
