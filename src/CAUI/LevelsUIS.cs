@@ -138,8 +138,8 @@ namespace CAUI
 			_pagePanel.CurrentPageIndex = nextUncompleteLevel;
 			
 			{
-      			UIFont arialFont = new UIFont("/Application/assets/fonts/aircruiserlight.ttf", 24, FontStyle.Regular);
-      			_btnBack.TextFont = arialFont;
+      			UIFont buttonFont = new UIFont("/Application/assets/fonts/aircruiserlight.ttf", 24, FontStyle.Regular);
+      			_btnBack.TextFont = buttonFont;
 				
 				_btnBack.TouchEventReceived += (object sender, TouchEventArgs e) =>
 				{	

@@ -90,10 +90,10 @@ namespace MisaZa
                         else
                         {
                             // Find correct tileset and sprite for this bit
-                            TileSet mTileSet = LookupTileSet(gidFlags);
+                            TileSet tileSet = LookupTileSet(gidFlags);
 
                             // Create the appropriate spritelist
-                            SpriteList newList = new SpriteList(mTileSet.mSprite.TextureInfo);
+                            SpriteList newList = new SpriteList(tileSet.mSprite.TextureInfo);
 							
 							
 							
@@ -102,29 +102,29 @@ namespace MisaZa
 							mListStorage.Add(storage);
 							
                             // Remember this list
-                            lookup = new BackgroundLookup { mTileSet = mTileSet, mSpriteList = newList };
+                            lookup = new BackgroundLookup { mTileSet = tileSet, mSpriteList = newList };
                             lookups.Add(gidFlags, lookup);
                         }
 
-                        TileSet mTileSet2 = lookup.mTileSet;
+                        TileSet lookupTileSet = lookup.mTileSet;
 
                         // Create the sprite
-                        int partGid = ((int)(gidFlags - mTileSet2.mFirstGID));
-                        int ty = partGid / mTileSet2.mSprite.TextureInfo.NumTiles.X;
-                        int tx = partGid - (ty * mTileSet2.mSprite.TextureInfo.NumTiles.X);
+                        int partGid = ((int)(gidFlags - lookupTileSet.mFirstGID));
+                        int ty = partGid / lookupTileSet.mSprite.TextureInfo.NumTiles.X;
+                        int tx = partGid - (ty * lookupTileSet.mSprite.TextureInfo.NumTiles.X);
 
                         // Modify to have correct row / col
-						Tile tile = new Tile {mSprite = new SpriteTile(mTileSet2.mSprite.TextureInfo), 
-								mSize = mTileSet2.mTileSize };
+						Tile tile = new Tile {mSprite = new SpriteTile(lookupTileSet.mSprite.TextureInfo), 
+								mSize = lookupTileSet.mTileSize };
 
-						tile.mSprite.TileIndex2D = new Vector2i(tx, mTileSet2.mSprite.TextureInfo.NumTiles.Y - 1 - ty);
+						tile.mSprite.TileIndex2D = new Vector2i(tx, lookupTileSet.mSprite.TextureInfo.NumTiles.Y - 1 - ty);
                         tile.mSprite.Position = new Vector2(iX * tilesize.X, iY * tilesize.Y);
                         tile.mSprite.Scale = new Vector2(tile.mSize.X, tile.mSize.Y);
 
                         // Run the tileset animation, if it has one
-                        if (mTileSet2.mDataPropertyList.Count > 0)
+                        if (lookupTileSet.mDataPropertyList.Count > 0)
                         {
-                            TileSet.DataProperties dataProperties = mTileSet2.mDataPropertyList[0];
+                            TileSet.DataProperties dataProperties = lookupTileSet.mDataPropertyList[0];
                             Support.AnimationAction animAction = new Support.AnimationAction(tile.mSprite, 0, dataProperties.mNumFrames, dataProperties.mAnimSpeed, true);
                             tile.mSprite.RunAction(animAction);
                         }

@@ -298,11 +298,11 @@ namespace MisaZa
                 CameraTarget = playerPos;   
             }
 
-            float widthColler = WorldLayer.Instance.mCollisionLayer.mLayerWidth * WorldLayer.Instance.mGridTileSize.X;
+            float width = WorldLayer.Instance.mCollisionLayer.mLayerWidth * WorldLayer.Instance.mGridTileSize.X;
             float height = WorldLayer.Instance.mCollisionLayer.mLayerHeight * WorldLayer.Instance.mGridTileSize.Y;
             float cameraHalfWidth  = Constants.SCENE_VIEWPORT.X * 0.5f;
             float cameraHalfHeight = Constants.SCENE_VIEWPORT.Y * 0.5f;
-            CameraCenter = new Vector2(FMath.Clamp(CameraCenter.X, cameraHalfWidth, widthColler - cameraHalfWidth),
+            CameraCenter = new Vector2(FMath.Clamp(CameraCenter.X, cameraHalfWidth, width - cameraHalfWidth),
                                        FMath.Clamp(CameraCenter.Y, cameraHalfHeight - ScreenGame.INFO_BAR_HEIGHT, height - cameraHalfHeight));    
             
             camera.Center = new Vector2((int)CameraCenter.X, (int)CameraCenter.Y);
@@ -353,7 +353,7 @@ namespace MisaZa
             float levelHeight = WorldLayer.Instance.mCollisionLayer.mLayerHeight * WorldLayer.Instance.mGridTileSize.Y;
             
             // Cheats and debug
-            if(PlayerInput.LeftSholderButton() && Constants.CHEAT_ENABLE_DEBUG_CAMERA)
+            if(PlayerInput.LeftShoulderButton() && Constants.CHEAT_ENABLE_DEBUG_CAMERA)
             {
                 m_debugCamera = !m_debugCamera;   
             }

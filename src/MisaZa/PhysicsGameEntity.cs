@@ -427,7 +427,7 @@ namespace MisaZa
 		
 		
 		//Returns whether or not there is a large distance between our position down or up a given distance
-		public bool DetectEgdeCollision(float distanceX)
+		public bool DetectEdgeCollision(float distanceX)
 		{
 			float ground1 = WorldLayer.Instance.GetFloorHeight(GetBasePosition(Position), this);
 			float ground2 = WorldLayer.Instance.GetFloorHeight(GetBasePosition(Position + new Vector2(distanceX, 0)), this);
@@ -441,7 +441,7 @@ namespace MisaZa
 		}
 		
 		//Returns whether or not there is a large distance between our position down or up a given distance
-		public bool DetectEgdeCollisionY(float distanceY, int moveDirection)
+		public bool DetectEdgeCollisionY(float distanceY, int moveDirection)
 		{
 			float ground1 = moveDirection < 0 ?
 				WorldLayer.Instance.GetFloorHeight(GetLowerPosition(Position), this) :

@@ -152,7 +152,7 @@ namespace MisaZa
 			return false;
 		}
 		
-		public static bool LeftSholderButton()
+		public static bool LeftShoulderButton()
 		{
 			if ((CurrentButtonsDown & GamePadButtons.L) != 0 && (PreviousButtonsDown & GamePadButtons.L) == 0)
 			{

@@ -115,7 +115,7 @@ namespace MisaZa
 			{
 				offsetX *= (float)CollisionBounds.Max.X/2.0f;
 			}
-			if(DetectEgdeCollision(offsetX))
+			if(DetectEdgeCollision(offsetX))
 			{
 				Velocity.X = 0.0f;
 				MoveDirection = -MoveDirection;

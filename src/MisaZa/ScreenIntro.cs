@@ -254,35 +254,35 @@ namespace MisaZa
 
 				Font temp_font = new Font("/Application/assets/fonts/aircruiser3d.ttf", 60, FontStyle.Regular);
 
-				var con = new Label ();
-				con.Text = string.Format (textLines[0]);
-				con.Position = Constants.SCENE_VIEWPORT * 0.5f;
+				var platformLabel = new Label ();
+				platformLabel.Text = string.Format (textLines[0]);
+				platformLabel.Position = Constants.SCENE_VIEWPORT * 0.5f;
 				
 				int textLength = temp_font.GetTextWidth(textLines[0]);
-				con.Position = new Vector2(con.Position.X - textLength * 0.5f, con.Position.Y + lineSpace);
+				platformLabel.Position = new Vector2(platformLabel.Position.X - textLength * 0.5f, platformLabel.Position.Y + lineSpace);
                     
-				con.FontMap = new FontMap(temp_font, 512);
-				con.Color = new Vector4(1.0f, 181.0f / 255.0f, 0.0f, 1.0f);
-				_platformLabel = con;
-				mTextLabel.Add (con);
+				platformLabel.FontMap = new FontMap(temp_font, 512);
+				platformLabel.Color = new Vector4(1.0f, 181.0f / 255.0f, 0.0f, 1.0f);
+				_platformLabel = platformLabel;
+				mTextLabel.Add (platformLabel);
 				
-				this.TextNode.AddChild (con);
+				this.TextNode.AddChild (platformLabel);
 				
 				// level name
 				
-				var con2 = new Label ();
-				con2.Text = string.Format (textLines[1]);
-				con2.Position = Constants.SCENE_VIEWPORT * 0.5f;
+				var levelNameLabel = new Label ();
+				levelNameLabel.Text = string.Format (textLines[1]);
+				levelNameLabel.Position = Constants.SCENE_VIEWPORT * 0.5f;
 
 				temp_font = new Font("/Application/assets/fonts/aircruiserlight.ttf", 48, FontStyle.Regular);
 				
 				int textLength2 = temp_font.GetTextWidth(textLines[1]);
-				con2.Position = new Vector2 (con2.Position.X - textLength2 * 0.5f, con2.Position.Y - lineSpace);
+				levelNameLabel.Position = new Vector2 (levelNameLabel.Position.X - textLength2 * 0.5f, levelNameLabel.Position.Y - lineSpace);
 				
-				con2.FontMap = new FontMap (temp_font, 512);
-				mTextLabel.Add (con2);
+				levelNameLabel.FontMap = new FontMap (temp_font, 512);
+				mTextLabel.Add (levelNameLabel);
 				
-				this.TextNode.AddChild (con2);
+				this.TextNode.AddChild (levelNameLabel);
 
 				int width = textLength > textLength2 ? textLength : textLength2;
 				width += 20;

@@ -64,16 +64,16 @@ namespace MisaZa
 
       mLevelCompleteLabel.Position = Constants.SCENE_VIEWPORT * 0.5f;
       var font = new Font("/Application/assets/fonts/aircruiser3d.ttf", 60, FontStyle.Regular);
-      var hack = font.GetTextWidth( TEXT);
+      var textWidth = font.GetTextWidth( TEXT);
 
-      mLevelCompleteLabel.Position = new Vector2(mLevelCompleteLabel.Position.X - hack * 0.5f,
+      mLevelCompleteLabel.Position = new Vector2(mLevelCompleteLabel.Position.X - textWidth * 0.5f,
       mLevelCompleteLabel.Position.Y + bodyCountSpacing + spacing);
 
       mLevelCompleteLabel.FontMap = new FontMap(font, 512);
       mLevelCompleteLabel.Color = new Vector4(255 / 255.0f, 180 / 255.0f, 0/ 255.0f, 1.0f);
 
 
-      int lineScale = hack + 20;
+      int lineScale = textWidth + 20;
       LineSprite.Scale = new Vector2(lineScale, 6f);
 
       LineSprite.Position = Constants.SCENE_VIEWPORT * 0.5f;
@@ -84,10 +84,10 @@ namespace MisaZa
       var chromaticSize = 48;
       var fontChromatic = new Font("/Application/assets/fonts/aircruiserlight.ttf", chromaticSize, FontStyle.Regular);
       mMisaZaLabel.Text = String.Format("MisaZa");
-      float temp2 = fontChromatic.GetTextWidth(mMisaZaLabel.Text) * 0.5f;
+      float halfTextWidth = fontChromatic.GetTextWidth(mMisaZaLabel.Text) * 0.5f;
       mMisaZaLabel.FontMap = new FontMap(fontChromatic, 512);
       mMisaZaLabel.Position = new Vector2(
-           Constants.SCENE_VIEWPORT.X * 0.5f - temp2,
+           Constants.SCENE_VIEWPORT.X * 0.5f - halfTextWidth,
            Constants.SCENE_VIEWPORT.Y * 0.333f + 130f);
 
       mPercentCompleteLabel = new Label();
@@ -97,10 +97,10 @@ namespace MisaZa
       int displayCompletion = (int)(completionRate * 100);
       mPercentCompleteLabel.Text = String.Format("{0}%", displayCompletion);
 
-      temp2 = fontPercentComplete.GetTextWidth(mPercentCompleteLabel.Text) * 0.5f;
+      halfTextWidth = fontPercentComplete.GetTextWidth(mPercentCompleteLabel.Text) * 0.5f;
       mPercentCompleteLabel.FontMap = new FontMap(fontPercentComplete, 512);
       mPercentCompleteLabel.Position = new Vector2(
-           Constants.SCENE_VIEWPORT.X * 0.5f - temp2,
+           Constants.SCENE_VIEWPORT.X * 0.5f - halfTextWidth,
            Constants.SCENE_VIEWPORT.Y * 0.333f + 50f);
       mPercentCompleteLabel.Color = new Vector4(0.5f, 0.5f, 0.5f, 1.0f);
 
@@ -118,33 +118,33 @@ namespace MisaZa
       }
       mLevelTimerLabel.Text = timeMsg;
 
-      temp2 = fontLevelTimer.GetTextWidth(mLevelTimerLabel.Text) * 0.5f;
+      halfTextWidth = fontLevelTimer.GetTextWidth(mLevelTimerLabel.Text) * 0.5f;
       mLevelTimerLabel.FontMap = new FontMap(fontLevelTimer, 512);
       mLevelTimerLabel.Position = new Vector2(
-           Constants.SCENE_VIEWPORT.X * 0.5f - temp2,
+           Constants.SCENE_VIEWPORT.X * 0.5f - halfTextWidth,
            Constants.SCENE_VIEWPORT.Y * 0.333f - 20f );
 
       mBodyCountLabel = new Label();
-      var mBodyCountSize = 28;
-      var fontBodyCount= new Font("/Application/assets/fonts/aircruiserlight.ttf", mBodyCountSize, FontStyle.Regular);
+      var bodyCountSize = 28;
+      var fontBodyCount= new Font("/Application/assets/fonts/aircruiserlight.ttf", bodyCountSize, FontStyle.Regular);
       mBodyCountLabel.Text = String.Format("Body Count: {0}", ProgressionManager.Instance.GetBodyCount(Game.mCurrentLevel));
 
-      temp2 = fontBodyCount.GetTextWidth(mBodyCountLabel.Text) * 0.5f;
+      halfTextWidth = fontBodyCount.GetTextWidth(mBodyCountLabel.Text) * 0.5f;
       mBodyCountLabel.FontMap = new FontMap(fontBodyCount, 512);
       mBodyCountLabel.Position = new Vector2(
-           Constants.SCENE_VIEWPORT.X * 0.5f - temp2,
+           Constants.SCENE_VIEWPORT.X * 0.5f - halfTextWidth,
            Constants.SCENE_VIEWPORT.Y * 0.333f - 50f );
       mBodyCountLabel.Color = new Vector4(1.0f, 0f, 0.0f, 1.0f);
 
       mCompletedLabel = new Label();
-      var mCompletedSize = 32;
-      var fontCompleted = new Font("/Application/assets/fonts/aircruiserlight.ttf", mCompletedSize, FontStyle.Regular);
+      var completedSize = 32;
+      var fontCompleted = new Font("/Application/assets/fonts/aircruiserlight.ttf", completedSize, FontStyle.Regular);
       mCompletedLabel.Text = String.Format("Completed");
 
-      temp2 = fontCompleted.GetTextWidth(mCompletedLabel.Text) * 0.5f;
+      halfTextWidth = fontCompleted.GetTextWidth(mCompletedLabel.Text) * 0.5f;
       mCompletedLabel.FontMap = new FontMap(fontCompleted, 512);
       mCompletedLabel.Position = new Vector2(
-           Constants.SCENE_VIEWPORT.X * 0.5f - temp2,
+           Constants.SCENE_VIEWPORT.X * 0.5f - halfTextWidth,
            Constants.SCENE_VIEWPORT.Y * 0.333f + 30f);
       mCompletedLabel.Color = new Vector4((0/255.0f),(204 / 255.0f),(255 / 255.0f),1.0f);
 

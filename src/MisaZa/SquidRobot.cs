@@ -103,7 +103,7 @@ namespace MisaZa
 			}
 			
 			Velocity = new Vector2(0.0f,MoveDirection * SQUID_ROBOT_MOVE_SPEED);
-			if(DetectEgdeCollisionY(FMath.Sign(Velocity.Y) * CollisionBounds.Max.Y,MoveDirection))
+			if(DetectEdgeCollisionY(FMath.Sign(Velocity.Y) * CollisionBounds.Max.Y,MoveDirection))
 			{
 				Velocity.Y = 0.0f;
 				MoveDirection = -MoveDirection;

@@ -819,9 +819,9 @@ namespace MisaZa
 			private Vector4 CalculateStarColor(Particle star)
 			{
 				Vector2 centerPositionPixel = new Vector2(Director.Instance.GL.Context.Screen.Width / 2.0f, Director.Instance.GL.Context.Screen.Height / 2.0f);
-				float currentDistancePixal = (star.position - centerPositionPixel).Length();
+				float currentDistancePixel = (star.position - centerPositionPixel).Length();
 				float fullDistancePixel = Director.Instance.GL.Context.Screen.Width / 2.0f;
-				float ratio = currentDistancePixal / fullDistancePixel;
+				float ratio = currentDistancePixel / fullDistancePixel;
 				Vector4 returnVal = Vector4.Zero;
 
 				returnVal.A = FMath.Lerp(star.color1.A, star.color2.A, ratio);
@@ -836,9 +836,9 @@ namespace MisaZa
 			private Vector2 CalculateStarSize(Particle star)
 			{
 				Vector2 centerPositionPixel = new Vector2(Director.Instance.GL.Context.Screen.Width / 2.0f, Director.Instance.GL.Context.Screen.Height / 2.0f);
-				float currentDistancePixal = (star.position - centerPositionPixel).Length();
+				float currentDistancePixel = (star.position - centerPositionPixel).Length();
 				float fullDistancePixel = Director.Instance.GL.Context.Screen.Width / 2.0f;
-				float ratio = currentDistancePixal / fullDistancePixel;
+				float ratio = currentDistancePixel / fullDistancePixel;
 				Vector2 returnVal = Vector2.Zero;
 
 				returnVal.X = FMath.Lerp(star.maxSize.X, star.minSize.X, ratio);
@@ -897,7 +897,7 @@ namespace MisaZa
 				}
 			}
 
-			public void AddParticlesBurstRandomy(int count, Vector2 position, Vector2 velocity, Vector4 color, float jitter = 0, float scale_multiplier = 1f)
+			public void AddParticlesBurstRandomly(int count, Vector2 position, Vector2 velocity, Vector4 color, float jitter = 0, float scale_multiplier = 1f)
 			{
 				for (int i = 0; i < count; i++)
 				{

@@ -99,20 +99,20 @@ namespace MisaZa
             {
                 if((horizontalFlip && verticalFlip) || (!horizontalFlip && !verticalFlip))
                 {
-                    TRS s = new TRS(new Bounds2(trs.Point10, trs.Point01));
-                    TRS temp = s;
-                    temp.Rotate(FMath.PI*0.5f);
-                    Vector2 offset = temp.Center - s.Center;
-                    trs = temp;
+                    TRS flipped = new TRS(new Bounds2(trs.Point10, trs.Point01));
+                    TRS rotated = flipped;
+                    rotated.Rotate(FMath.PI*0.5f);
+                    Vector2 offset = rotated.Center - flipped.Center;
+                    trs = rotated;
                     trs.T -= offset;
                 }
                 else
                 {
-                    TRS s = new TRS(new Bounds2(trs.Point10, trs.Point01));
-                    TRS temp = s;
-                    temp.Rotate(FMath.PI * 1.5f);
-                    Vector2 offset = temp.Center - s.Center;
-                    trs = temp;
+                    TRS flipped = new TRS(new Bounds2(trs.Point10, trs.Point01));
+                    TRS rotated = flipped;
+                    rotated.Rotate(FMath.PI * 1.5f);
+                    Vector2 offset = rotated.Center - flipped.Center;
+                    trs = rotated;
                     trs.T -= offset;
                 }
             }

@@ -139,8 +139,8 @@ namespace MisaZa
 					if(fileSource != null)
 					{
 						// Load the external xml file containing the tileset
-						string externalTilesetFilename = System.IO.File.ReadAllText("/Application/assets/levels/" + fileSource.Value);
-						XDocument externalTilesetXml = XDocument.Parse(externalTilesetFilename);
+						string externalTilesetString = System.IO.File.ReadAllText("/Application/assets/levels/" + fileSource.Value);
+						XDocument externalTilesetXml = XDocument.Parse(externalTilesetString);
 
 						// Replace the internal xml with the external xml
 						tileset = externalTilesetXml.Elements("tileset").First();
@@ -224,8 +224,8 @@ namespace MisaZa
 				{
 					XElement data = layer.Element("data");
 					
-					float mParallaxSpeed = 0.0f;
-					Vector2 mParallaxOrigin = new Vector2(0.0f, 0.0f);
+					float parallaxSpeed = 0.0f;
+					Vector2 parallaxOrigin = new Vector2(0.0f, 0.0f);
 					
 					// Read off the custom properties if they exist
 					var query = from property in layer.Elements("properties")
@@ -236,15 +236,15 @@ namespace MisaZa
 						IEnumerable<XElement> properties = from pr in result select pr;
 						foreach (XElement prop in properties)
 						{
-							if(String.Compare(prop.Attribute("name").Value, "ParallaxSpeed", true) == 0) mParallaxSpeed = float.Parse(prop.Attribute("value").Value);
+							if(String.Compare(prop.Attribute("name").Value, "ParallaxSpeed", true) == 0) parallaxSpeed = float.Parse(prop.Attribute("value").Value);
 							if(String.Compare(prop.Attribute("name").Value, "ParallaxOrigin", true) == 0) 
 							{
 								string[] origin = prop.Attribute("value").Value.Split(",".ToCharArray());
 								
 								if(origin.Length == 2) // Read off a valid value
 								{
-									mParallaxOrigin.X = float.Parse(origin[0]);
-									mParallaxOrigin.Y = float.Parse(origin[1]);
+									parallaxOrigin.X = float.Parse(origin[0]);
+									parallaxOrigin.Y = float.Parse(origin[1]);
 								}
 							}
 							// See if a scroll type has been specified
@@ -302,8 +302,8 @@ namespace MisaZa
 						BackgroundLayer.Instance.AddNewLayer(
 							int.Parse(layer.Attribute("width").Value),
 							int.Parse(layer.Attribute("height").Value),
-							mParallaxSpeed,
-							mParallaxOrigin,
+							parallaxSpeed,
+							parallaxOrigin,
 							data.Value
 							);
 						

@@ -71,9 +71,9 @@ namespace MisaZa
 					if ( tgid != 0 )
 					{
 						TileSet tileSet = world2.LookupTileSet( tgid );
-						SpriteLookup color = null;
+						SpriteLookup lookup = null;
 						if ( mTileGIDLookup.ContainsKey( new Tuple<string, Color>(tileSet.mImagePath, tileColor) ) ) 
-							color = mTileGIDLookup[ new Tuple<string, Color>( tileSet.mImagePath, tileColor ) ].Item1;
+							lookup = mTileGIDLookup[ new Tuple<string, Color>( tileSet.mImagePath, tileColor ) ].Item1;
 						else 
 						{	
 							for ( uint colorIterator = 0; colorIterator < Colors.ColorDict.Count(); colorIterator++) {
@@ -85,30 +85,30 @@ namespace MisaZa
 								worldSpriteList.m_CompleteList.Color = Colors.ColorDefinitionDict[Colors.ColorDict [colorIterator]];
 								mWorldSpriteList.Add( worldSpriteList );
 							
-								color = new SpriteLookup();
-								color.mTileSet		= tileSet;
+								lookup = new SpriteLookup();
+								lookup.mTileSet		= tileSet;
 							
-								color.mSpriteList = worldSpriteList.m_CompleteList;
-								color.mTintColor = Colors.ColorDict[ colorIterator ];
+								lookup.mSpriteList = worldSpriteList.m_CompleteList;
+								lookup.mTintColor = Colors.ColorDict[ colorIterator ];
 							
-								mTileGIDLookup.Add( new Tuple<string, Color>(tileSet.mImagePath, Colors.ColorDict[ colorIterator ]), new Tuple<SpriteLookup, Color>(color, Colors.ColorDict[ colorIterator ]) );
+								mTileGIDLookup.Add( new Tuple<string, Color>(tileSet.mImagePath, Colors.ColorDict[ colorIterator ]), new Tuple<SpriteLookup, Color>(lookup, Colors.ColorDict[ colorIterator ]) );
 							}
-							color = mTileGIDLookup[ new Tuple<string, Color>( tileSet.mImagePath, tileColor ) ].Item1;
+							lookup = mTileGIDLookup[ new Tuple<string, Color>( tileSet.mImagePath, tileColor ) ].Item1;
 						}
-						TileSet tileSet2 = color.mTileSet;
-						int tileId = (int)(tgid - tileSet2.mFirstGID);
-						int tileRows = tileId / tileSet2.mTileGrid.X;
-						int tileCols = tileId - (tileRows * tileSet2.mTileGrid.X);
-						Vector2i UV = new Vector2i( tileCols, tileSet2.mSprite.TextureInfo.NumTiles.Y - 1 - tileRows );
-						TRS quad = new TRS( new Bounds2( new Vector2(0.0f, 0.0f), new Vector2( (float)tileSet2.mTileSize.X, (float)tileSet2.mTileSize.Y ) ) );
+						TileSet lookupTileSet = lookup.mTileSet;
+						int tileId = (int)(tgid - lookupTileSet.mFirstGID);
+						int tileRows = tileId / lookupTileSet.mTileGrid.X;
+						int tileCols = tileId - (tileRows * lookupTileSet.mTileGrid.X);
+						Vector2i UV = new Vector2i( tileCols, lookupTileSet.mSprite.TextureInfo.NumTiles.Y - 1 - tileRows );
+						TRS quad = new TRS( new Bounds2( new Vector2(0.0f, 0.0f), new Vector2( (float)lookupTileSet.mTileSize.X, (float)lookupTileSet.mTileSize.Y ) ) );
 
 						quad.T = new Vector2( (float)(tileX * gridTileSize.X), (float)(tileY * gridTileSize.Y) );
-						quad.S = new Vector2( (float)tileSet2.mTileSize.X, (float)tileSet2.mTileSize.Y );
+						quad.S = new Vector2( (float)lookupTileSet.mTileSize.X, (float)lookupTileSet.mTileSize.Y );
 					
 						
 						Tiled.RotateSprite ( world2.mGID[tileX, tileY], ref quad );
 
-						color.mSpriteList.Sprites.Add( new RawSpriteTile( quad, UV, false, false ) );
+						lookup.mSpriteList.Sprites.Add( new RawSpriteTile( quad, UV, false, false ) );
 					}
 				}
 			}
@@ -306,10 +306,10 @@ namespace MisaZa
 				TileSet tileSet = mCollisionLayer.LookupTileSet( gid );
 				Vector2i index = PointToDataIndex( point, mCollisionLayer );
 				Color tileColor = Colors.ColorDict [ mCollisionLayer.mColors [ index.X, index.Y ] ];
-				SpriteLookup color = null;
+				SpriteLookup lookup = null;
 				if ( mTileGIDLookup.ContainsKey( new Tuple<string, Color>(tileSet.mImagePath, tileColor) ) ) {
-					color = mTileGIDLookup[ new Tuple<string, Color>( tileSet.mImagePath, tileColor ) ].Item1;
-					return color.mTileSet.GetProperties((int)(gid - color.mTileSet.mFirstGID) );
+					lookup = mTileGIDLookup[ new Tuple<string, Color>( tileSet.mImagePath, tileColor ) ].Item1;
+					return lookup.mTileSet.GetProperties((int)(gid - lookup.mTileSet.mFirstGID) );
 				}
 			}
 			return null;
