@@ -265,8 +265,7 @@ namespace CAUI
 
 			_btnBack.TouchEventReceived += delegate(object sender, Sce.PlayStation.HighLevel.UI.TouchEventArgs ev)
 			{
-				var scene = new MenuUIS();
-				UISystem.SetScene(scene);
+				UISystem.SetScene(new MenuUIS());
 			};
 
 			UIFont font_small = new UIFont("/Application/assets/fonts/aircruiserlight.ttf", 15, FontStyle.Regular) ;

@@ -58,7 +58,7 @@ namespace MisaZa
                 Vector2i tilesize = WorldLayer.Instance.mGridTileSize;
 
                 // Extract tile flags from GID
-				string[] splitVals = (string[])gidString.Split(',');
+				string[] splitVals = gidString.Split(',');
 				
 				
 				uint[] splitValsint = splitVals.Select(x => uint.Parse(x)).ToArray<uint>();

@@ -75,7 +75,7 @@ namespace MisaZa
                     {
                         // Next Frame - no longer directly set mExitActive, done above.
                         _lastAnimTime = _animTimer;
-                        Sprite.TileIndex1D = (int)Math.Min (++Sprite.TileIndex1D, _frames);
+                        Sprite.TileIndex1D = Math.Min (++Sprite.TileIndex1D, _frames);
                     }
                 }
             }

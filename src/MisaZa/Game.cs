@@ -156,10 +156,8 @@ namespace MisaZa
             // Setup camera
             Scene.Camera.SetViewFromViewport();
             
-            Vector2 renderSize = new Vector2(Constants.SCENE_VIEWPORT.X, Constants.SCENE_VIEWPORT.Y);
-            
             Camera2D c = Scene.Camera as Camera2D;
-            c.SetViewFromHeightAndCenter(renderSize.Y, renderSize/2);
+            c.SetViewFromHeightAndCenter(Constants.SCENE_VIEWPORT.Y, Constants.SCENE_VIEWPORT/2);
             TitleCameraCenter = c.Center;
             CameraTarget = TitleCameraCenter;
             CameraCenter = c.Center;

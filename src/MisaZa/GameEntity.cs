@@ -23,9 +23,7 @@ namespace MisaZa
 			Bounds2 bounds = new Bounds2();
 			node.GetlContentLocalBounds(ref bounds);
 			
-			Vector2 ret = node.LocalToWorld(bounds.Center);
-			
-			return ret;
+			return node.LocalToWorld(bounds.Center);
 		}
 		
 		public static Bounds2 GetCollisionBounds(Node node)

@@ -100,7 +100,7 @@ public class ILXPAD_Vita : ILXPAD{
         RStick.X = state.AnalogRightX;
         RStick.Y = state.AnalogRightY;
 
-        uint temp = (uint)(int)state.Buttons;
+        uint temp = (uint)state.Buttons;
         uint New    = temp & ~buttons;
         uint Repeat = temp & buttons;
         buttons     = temp;

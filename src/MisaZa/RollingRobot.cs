@@ -109,11 +109,11 @@ namespace MisaZa
 			float offsetX = FMath.Sign(Velocity.X);
 			if(offsetX < 0.0f)
 			{
-				offsetX *= (float)CollisionBounds.Min.X;
+				offsetX *= CollisionBounds.Min.X;
 			}
 			else
 			{
-				offsetX *= (float)CollisionBounds.Max.X/2.0f;
+				offsetX *= CollisionBounds.Max.X/2.0f;
 			}
 			if(DetectEdgeCollision(offsetX))
 			{

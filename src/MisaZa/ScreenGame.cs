@@ -209,7 +209,7 @@ namespace MisaZa
 				}
 			}
 			
-			mLevelNameTextOffset = (float)mCalculationFont.GetTextWidth(whole_level_name) * 0.5f;
+			mLevelNameTextOffset = mCalculationFont.GetTextWidth(whole_level_name) * 0.5f;
 
 			mLevelNameLabel = new Label();
 			mLevelNameLabel.Text = string.Format(whole_level_name);

@@ -198,8 +198,7 @@ namespace MisaZa
 					m_DspriteLists[filename] = new EntitySpriteList();
 				}
 
-				var Dsprite = new SpriteD(m_DspriteLists[filename].Init(startPosition, filename, numFrames, queue), m_DspriteLists[filename]);
-				return Dsprite;
+				return new SpriteD(m_DspriteLists[filename].Init(startPosition, filename, numFrames, queue), m_DspriteLists[filename]);
 			}
 		}
 
@@ -901,8 +900,8 @@ namespace MisaZa
 			{
 				for (int i = 0; i < count; i++)
 				{
-					var new_pos = position + Game.Instance.Random.NextVector2() * jitter * (1 + ((float)Game.Instance.Random.NextFloat() * (0.5f)));
-					var new_v = velocity + Game.Instance.Random.NextVector2() * jitter * (1 + ((float)Game.Instance.Random.NextFloat() * (0.5f)));
+					var new_pos = position + Game.Instance.Random.NextVector2() * jitter * (1 + (Game.Instance.Random.NextFloat() * (0.5f)));
+					var new_v = velocity + Game.Instance.Random.NextVector2() * jitter * (1 + (Game.Instance.Random.NextFloat() * (0.5f)));
 
 					AddParticle(new_pos, new_v, color, scale_multiplier);
 				}

@@ -58,19 +58,17 @@ namespace MisaZa
 			mTileGIDLookup = new Dictionary< Tuple<string, Color>, Tuple<SpriteLookup, Color> > ();
 
 			mWorldSpriteList.Clear ();
-			Vector2i gridTileSize = mGridTileSize;
-			CollisionLayer world2 = mCollisionLayer;
 
-			for ( int tileY = 0; tileY < world2.mLayerHeight; tileY++ )
+			for ( int tileY = 0; tileY < mCollisionLayer.mLayerHeight; tileY++ )
 			{
-				for ( int tileX = 0; tileX < world2.mLayerWidth; tileX++ )
+				for ( int tileX = 0; tileX < mCollisionLayer.mLayerWidth; tileX++ )
 				{
-					uint tgid = Tiled.ClearFlags( world2.mGID[tileX, tileY] );
-					Color tileColor = Colors.ColorDict [ world2.mColors [ tileX, tileY ] ];
+					uint tgid = Tiled.ClearFlags( mCollisionLayer.mGID[tileX, tileY] );
+					Color tileColor = Colors.ColorDict [ mCollisionLayer.mColors [ tileX, tileY ] ];
 
 					if ( tgid != 0 )
 					{
-						TileSet tileSet = world2.LookupTileSet( tgid );
+						TileSet tileSet = mCollisionLayer.LookupTileSet( tgid );
 						SpriteLookup lookup = null;
 						if ( mTileGIDLookup.ContainsKey( new Tuple<string, Color>(tileSet.mImagePath, tileColor) ) ) 
 							lookup = mTileGIDLookup[ new Tuple<string, Color>( tileSet.mImagePath, tileColor ) ].Item1;
@@ -100,13 +98,13 @@ namespace MisaZa
 						int tileRows = tileId / lookupTileSet.mTileGrid.X;
 						int tileCols = tileId - (tileRows * lookupTileSet.mTileGrid.X);
 						Vector2i UV = new Vector2i( tileCols, lookupTileSet.mSprite.TextureInfo.NumTiles.Y - 1 - tileRows );
-						TRS quad = new TRS( new Bounds2( new Vector2(0.0f, 0.0f), new Vector2( (float)lookupTileSet.mTileSize.X, (float)lookupTileSet.mTileSize.Y ) ) );
+						TRS quad = new TRS( new Bounds2( new Vector2(0.0f, 0.0f), new Vector2( lookupTileSet.mTileSize.X, lookupTileSet.mTileSize.Y ) ) );
 
-						quad.T = new Vector2( (float)(tileX * gridTileSize.X), (float)(tileY * gridTileSize.Y) );
-						quad.S = new Vector2( (float)lookupTileSet.mTileSize.X, (float)lookupTileSet.mTileSize.Y );
+						quad.T = new Vector2( tileX * mGridTileSize.X, tileY * mGridTileSize.Y );
+						quad.S = new Vector2( lookupTileSet.mTileSize.X, lookupTileSet.mTileSize.Y );
 					
 						
-						Tiled.RotateSprite ( world2.mGID[tileX, tileY], ref quad );
+						Tiled.RotateSprite ( mCollisionLayer.mGID[tileX, tileY], ref quad );
 
 						lookup.mSpriteList.Sprites.Add( new RawSpriteTile( quad, UV, false, false ) );
 					}
@@ -385,14 +383,12 @@ namespace MisaZa
 						int yIdxHD = yIdxPrev;
 						for ( int yItHD = yIdxHD; yItHD < mCollisionLayer.mLayerHeight; yItHD ++ ) {
 							if ( mCollisionLayer.GetCollisionHD( source )[xHD, yItHD] == false ) {
-								float result = yItHD * ( mGridTileSize.Y / cHD_Definition );
-								return result;
+								return yItHD * ( mGridTileSize.Y / cHD_Definition );
 							}
 						}
 					}
 
-					float result2 = yIdx * mGridTileSize.Y;
-					return result2;
+					return yIdx * mGridTileSize.Y;
 				}
 				yIdxPrev = yIdx;
 			}
@@ -490,14 +486,12 @@ namespace MisaZa
 						int yIdxHD = yIt;
 						for ( int yItHD = yIdxHD; yItHD < mCollisionLayer.mLayerHeight; yItHD ++ ) {
 							if ( mCollisionLayer.GetCollisionHD( source )[xHD, yItHD] == true ) {
-								float result = yItHD * ( mGridTileSize.Y / cHD_Definition );
-								return result;
+								return yItHD * ( mGridTileSize.Y / cHD_Definition );
 							}
 						}
 					}
 
-					float result2 = yIt * mGridTileSize.Y;
-					return result2;
+					return yIt * mGridTileSize.Y;
 				}
 			}
 			
