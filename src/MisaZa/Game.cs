@@ -393,13 +393,13 @@ namespace MisaZa
                     // Update
                     float delta = CameraTarget.X - CameraCenter.X;
                     float mag = FMath.Abs(delta) / Constants.SCENE_VIEWPORT.X;
-                    float speed = (mag*mag*Constants.SCENE_VIEWPORT.X) * 0.5f * 0.33f;
+                    float speed = (mag*mag*Constants.SCENE_VIEWPORT.X) * 0.5f * Constants.CAMERA_MOVEMENT_SPEED;
                     if(speed > 0.5f)
                         CameraCenter = new Vector2(CameraCenter.X + FMath.Sign(delta) * speed, CameraCenter.Y);
 
                     delta = CameraTarget.Y - CameraCenter.Y;
                     mag = FMath.Abs(delta) / Constants.SCENE_VIEWPORT.Y;
-                    speed = (mag*mag*Constants.SCENE_VIEWPORT.Y) * 0.5f * 0.33f;
+                    speed = (mag*mag*Constants.SCENE_VIEWPORT.Y) * 0.5f * Constants.CAMERA_MOVEMENT_SPEED;
                     if(speed > 0.5f)
                         CameraCenter = new Vector2(CameraCenter.X, CameraCenter.Y + FMath.Sign(delta) * speed);
                 }

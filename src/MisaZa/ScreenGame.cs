@@ -192,7 +192,7 @@ namespace MisaZa
 		{
 			string whole_level_name = "";
 			
-			var filepath = "/Application/assets/levels/" + Game.GetCurrentLevelName() + ".txt";
+			var filepath = Constants.LEVELS_PATH + Game.GetCurrentLevelName() + ".txt";
 			if (System.IO.File.Exists (filepath)) {					
 				using (System.IO.StreamReader stream = new System.IO.StreamReader (filepath)) {
 					string s;

@@ -158,7 +158,7 @@ namespace MisaZa
 				mShowingIntro = false;
 			}
 
-			string filepath = "/Application/assets/levels/" + filename + ".txt";
+			string filepath = Constants.LEVELS_PATH + filename + ".txt";
 			List<string> textLines = new List<string> ();
 			
 			mTextLabel = new List<Label> ();
@@ -190,7 +190,7 @@ namespace MisaZa
 
 			// check and add background screen
 			var levelpath = Game.GetCurrentLevelPath();
-			var introScreenPath = "/Application/assets/levels/" + levelpath + "/Intro.png";
+			var introScreenPath = Constants.LEVELS_PATH + levelpath + "/Intro.png";
 			if (File.Exists (introScreenPath)) {
 				IntroScreenSprite = Support.Game_TextureLibrary.SpriteFromFile(introScreenPath);
 				IntroScreenSprite.Scale = new Vector2(1, 1);

@@ -711,7 +711,7 @@ namespace MisaZa
 			public void EnterLevel()
 			{
 				ShaderProgram = new ShaderProgram("/Application/assets/pfx.cgx");
-				ParticleDotTexture = new Texture2D("/Application/assets/levels/" + m_particleFileName, false);
+				ParticleDotTexture = new Texture2D(Constants.LEVELS_PATH + m_particleFileName, false);
 
 			}
 

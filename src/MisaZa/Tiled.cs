@@ -200,7 +200,7 @@ namespace MisaZa
         public TileSet(string name, string imagePath, uint firstGID, int imageWidth, int imageHeight, int tileWidth, int tileHeight)
         {
             mName = name;
-            mImagePath = "/Application/assets/levels/" + imagePath;
+            mImagePath = Constants.LEVELS_PATH + imagePath;
             mFirstGID = Tiled.ClearFlags(firstGID);
             
             mImageSize = new Vector2i(imageWidth, imageHeight);

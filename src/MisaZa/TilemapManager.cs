@@ -109,7 +109,7 @@ namespace MisaZa
 			// Parse tilemap file
 			Game.mScrollType = Game.ScrollType.Scroll; 		
 			
-			string levelString = System.IO.File.ReadAllText("/Application/assets/levels/" + Game.GetCurrentLevelName() + ".tmx");
+			string levelString = System.IO.File.ReadAllText(Constants.LEVELS_PATH + Game.GetCurrentLevelName() + ".tmx");
 			
 			XDocument levelXml = XDocument.Parse(levelString);
 			
@@ -139,7 +139,7 @@ namespace MisaZa
 					if(fileSource != null)
 					{
 						// Load the external xml file containing the tileset
-						string externalTilesetString = System.IO.File.ReadAllText("/Application/assets/levels/" + fileSource.Value);
+						string externalTilesetString = System.IO.File.ReadAllText(Constants.LEVELS_PATH + fileSource.Value);
 						XDocument externalTilesetXml = XDocument.Parse(externalTilesetString);
 
 						// Replace the internal xml with the external xml

@@ -456,7 +456,7 @@ namespace MisaZa
 			Color playerColor = Game.Instance.Player.PlayerColor;
 			if ( playerColor == Colors.OpposedColor( tileColor ) && playerColor != Color.None ) {
 				Game.Instance.Player.DeathColor = playerColor;
-				Game.Instance.Player.Die( point, 5.0f );
+				Game.Instance.Player.Die( point, EntityPlayer.PLAYER_HEALTH );
 			}
 		}
 
