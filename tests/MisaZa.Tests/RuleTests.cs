@@ -10,7 +10,7 @@ using Xunit;
 
 namespace MisaZa.Tests
 {
-	// The rules the jobs rest on.
+	// The rules that play rests on.
 	public class RuleTests
 	{
 		[Fact]

@@ -3,8 +3,8 @@ using Xunit;
 
 namespace MisaZa.Tests
 {
-	// One test a job, played through the launcher with an input script, reading the text screen.
-	public class JobTests
+	// What a player does, played through the launcher with an input script, reading the text screen.
+	public class PlayTests
 	{
 		[Fact]
 		public void StartGoesFromTheSplashThroughTheTitleToTheMainMenu()
