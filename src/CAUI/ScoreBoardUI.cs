@@ -447,6 +447,9 @@ namespace CAUI
 						previousScore = "";
 					}
 				}
+			} else {
+				// Not connected: the next SetScore of this score tries again.
+				previousScore = "";
 			}
 		}
 
