@@ -162,6 +162,7 @@ public class ILXPAD_Net : ILXPAD{
         } catch (SocketException e) {
             Console.WriteLine("Unable to connect to Gamepad server.");
             Console.WriteLine (e.ToString());
+            sock.Close();
             socket = null;
         }
     }

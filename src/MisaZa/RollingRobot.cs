@@ -122,7 +122,7 @@ namespace MisaZa
 				MoveTime = ROLLING_ROBOT_MIN_TURN_TIME;
 			}
 			
-			if ( Game.Instance.Player.CanBeSeenFrom(Position) )
+			if ( Game.Instance.Player != null && Game.Instance.Player.CanBeSeenFrom(Position) )
 			{
 				HasSeenPlayer = true;
 			}

@@ -710,6 +710,10 @@ namespace MisaZa
 			}
 			public void EnterLevel()
 			{
+				if (ShaderProgram != null)
+					ShaderProgram.Dispose();
+				if (ParticleDotTexture != null)
+					ParticleDotTexture.Dispose();
 				ShaderProgram = new ShaderProgram("/Application/assets/pfx.cgx");
 				ParticleDotTexture = new Texture2D(Constants.LEVELS_PATH + m_particleFileName, false);
 
@@ -1208,6 +1212,8 @@ namespace MisaZa
 				Director.Instance.GL.Context.SetFrameBuffer(prev_target);
 				Director.Instance.GL.Context.SetScissor(prev_scissor); 
 				Director.Instance.GL.Context.SetViewport(prev_viewport);
+				framebuffer.Dispose();
+				target.Dispose();
 				
 				TileData[name] = e;
 			}

@@ -43,6 +43,7 @@ namespace MisaZa
         {
             // create font for UI
 
+            m_FontR32.Dispose();
             m_FontR32 = new Font("/Application/assets/fonts/hoog0553.ttf", 32, FontStyle.Regular);
 
             this.AdHocDraw += new Node.DDraw(Draw);

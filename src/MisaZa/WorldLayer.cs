@@ -185,7 +185,7 @@ namespace MisaZa
 			if ( ty >= 0 )
 				return new Vector2i( tx, ty );
 			else
-				return new Vector2i(0, 0);
+				return new Vector2i(tx, 0);
 		}
 
 		public Vector2i GetHDGridSize()
@@ -264,7 +264,7 @@ namespace MisaZa
 			if ( ty >= 0 )
 				return new Vector2i( tx, ty );
 			else
-				return new Vector2i( 0, 0 );
+				return new Vector2i( tx, 0 );
 		}
 
 		public uint GetCollision(TRS quad, PhysicsGameEntity source) {

@@ -64,14 +64,16 @@ namespace Sce.PlayStation.Core.Graphics
 		public void Dispose() { }
 	}
 
-	public class ColorBuffer
+	public class ColorBuffer : IDisposable
 	{
 		public ColorBuffer(int width, int height, PixelFormat format) { }
+		public void Dispose() { }
 	}
 
-	public class FrameBuffer
+	public class FrameBuffer : IDisposable
 	{
 		public void SetColorTarget(ColorBuffer buffer) { }
+		public void Dispose() { }
 	}
 
 	public class GraphicsContext : IDisposable
